@@ -209,10 +209,12 @@ namespace LANNOLOR.Math.Expression.UI
       }
       // The data source is set to null first so the combo rebinds to the same list instance and
       // shows the added items. DisplayMember and ValueMember are then set again.
+      this.comboBoxFunction.SelectedIndexChanged -= new System.EventHandler(this.comboBoxFunction_SelectedIndexChanged);
       this.comboBoxFunction.DataSource = null;
       this.comboBoxFunction.DataSource = _funcInfo2NamePairList;
       comboBoxFunction.DisplayMember = "Value";
       comboBoxFunction.ValueMember = "Key";
+      this.comboBoxFunction.SelectedIndexChanged += new System.EventHandler(this.comboBoxFunction_SelectedIndexChanged);
       this.comboBoxFunction.Refresh();
     }
 
@@ -232,10 +234,12 @@ namespace LANNOLOR.Math.Expression.UI
       }
        // The list is rebound the same way as in ResisterUserFactory so the removed items
        // disappear.
+       this.comboBoxFunction.SelectedIndexChanged -= new System.EventHandler(this.comboBoxFunction_SelectedIndexChanged);
        this.comboBoxFunction.DataSource = null;
       this.comboBoxFunction.DataSource =_funcInfo2NamePairList;
       comboBoxFunction.DisplayMember = "Value";
       comboBoxFunction.ValueMember = "Key";
+      this.comboBoxFunction.SelectedIndexChanged += new System.EventHandler(this.comboBoxFunction_SelectedIndexChanged);
       this.comboBoxFunction.Refresh();
     }
 
@@ -305,7 +309,7 @@ namespace LANNOLOR.Math.Expression.UI
       var cb = sender as ComboBox;
       // Index -1 occurs while a data source is rebound, and nothing is inserted then.
       if (cb.SelectedIndex == -1) return;
-      string strText = $" {cb.SelectedValue} ";
+      string strText = $" {cb.SelectedValue ?? cb.SelectedItem} ";
       if (cb == comboBoxConnector)
         toolTip.SetToolTip(comboBoxConnector, connectorDic[cb.SelectedValue.ToString()]);
       richTextBoxCondition.SelectedText = strText;
