@@ -234,7 +234,7 @@ namespace LANNOLOR.Math.Expression.UI
       }
        // The list is rebound the same way as in ResisterUserFactory so the removed items
        // disappear.
-       this.comboBoxFunction.SelectedIndexChanged -= new System.EventHandler(this.comboBoxFunction_SelectedIndexChanged);
+      this.comboBoxFunction.SelectedIndexChanged -= new System.EventHandler(this.comboBoxFunction_SelectedIndexChanged);
        this.comboBoxFunction.DataSource = null;
       this.comboBoxFunction.DataSource =_funcInfo2NamePairList;
       comboBoxFunction.DisplayMember = "Value";
