@@ -47,7 +47,7 @@ namespace LANNOLOR.Math.Expression
 
     public MathExpression(string text)
     {
-      m_text = text ?? string.Empty;
+      m_text = text;
     }
 
     public void AddVariable(Variable variable)
