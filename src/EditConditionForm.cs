@@ -288,9 +288,9 @@ namespace LANNOLOR.Math.Expression.UI
       {
         var keywords = currFun.Arguments;
         // Every argument name is replaced by a space, so only the separators stay as a template.
-        // Example: "a,b" becomes " , ".
+        // Example: "a,b" becomes " , ". Longer names go first, so a name inside another is not split.
         var keywordsParses = keywords.Split(new char[] {',', '[', ']'});
-        foreach (var cust in keywordsParses)
+        foreach (var cust in keywordsParses.OrderByDescending(part => part.Length))
         {
           if (string.IsNullOrEmpty(cust))
             continue;
