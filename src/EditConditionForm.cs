@@ -71,21 +71,19 @@ namespace LANNOLOR.Math.Expression.UI
         ExpressionType = expressionType;
         hasRedText = false;
 
-        var buildInFunctions =ControlUserFunctionFactory.BuildInFunctions;
-        foreach (var builItem in buildInFunctions)
+        foreach (var funInfo in ControlUserFunctionFactory.BuildInFunctions)
         {
-            _funcInfo2NamePairList.Add(new KeyValuePair<FunctionInfo, string>(builItem, GetFunNameWithArgs(builItem)));
+            _funcInfo2NamePairList.Add(new KeyValuePair<FunctionInfo, string>(funInfo, GetFunNameWithArgs(funInfo)));
             // Built-in entries with null Arguments are plain variables, not functions. They are
             // kept in a second list so ValidateExpression can declare them.
-            if (builItem.Arguments == null)
-                _varInfo2NamePairList.Add(new KeyValuePair<FunctionInfo, string>(builItem, GetFunNameWithArgs(builItem)));
+            if (funInfo.Arguments == null)
+                _varInfo2NamePairList.Add(new KeyValuePair<FunctionInfo, string>(funInfo, GetFunNameWithArgs(funInfo)));
         }
         _userFunctionFactories.Add(new ControlUserFunctionFactory());
 
-        var buildInFunctions1 = ExpressionFactory.BuildInFunctions;
-        foreach (var builItem in buildInFunctions1)
+        foreach (var funInfo in ExpressionFactory.BuildInFunctions)
         {
-            _funcInfo2NamePairList.Add(new KeyValuePair<FunctionInfo, string>(builItem, GetFunNameWithArgs(builItem)));
+            _funcInfo2NamePairList.Add(new KeyValuePair<FunctionInfo, string>(funInfo, GetFunNameWithArgs(funInfo)));
         }
 
         // The handler is detached for the same reason as the sensor list. The designer also
