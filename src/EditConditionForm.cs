@@ -366,8 +366,8 @@ namespace LANNOLOR.Math.Expression.UI
 
       if (_userFunctionFactories != null)
       {
-        foreach (var factory1 in _userFunctionFactories)
-          expression.AddUserFunctionFactory(factory1);
+        foreach (var userFactory in _userFunctionFactories)
+          expression.AddUserFunctionFactory(userFactory);
       }
 
       if (sensors != null)
@@ -381,28 +381,26 @@ namespace LANNOLOR.Math.Expression.UI
 
       if (_varInfo2NamePairList != null)
       {
-        foreach (var dic in _varInfo2NamePairList)
+        foreach (var keyValuePair in _varInfo2NamePairList)
         {
-          var retType = dic.Key.ReturnType;
+          var retType = keyValuePair.Key.ReturnType;
           // A missing return type is treated as double. Only DateTime gets its own variable type.
           if (retType == null || retType == typeof(Double))
           {
-            var variable = factory.CreateVariable<double>(dic.Value);
+            var variable = factory.CreateVariable<double>(keyValuePair.Value);
             expression.AddVariable(variable);
             continue;
         }
-          if (dic.Key.ReturnType == typeof(DateTime))
-           expression.AddVariable(factory.CreateVariable<DateTime>(dic.Value));
+          if (retType == typeof(DateTime))
+           expression.AddVariable(factory.CreateVariable<DateTime>(keyValuePair.Value));
           else
          {
-           var variable = factory.CreateVariable<double>(dic.Value);
+           var variable = factory.CreateVariable<double>(keyValuePair.Value);
            expression.AddVariable(variable);
           }
         }
       }
-      var messages = expression.Compile(returnType);
-
-      return messages;
+      return expression.Compile(returnType);
     }
 
     private int GetIndexFromPosition(string[] sTexts, int lineNum, int charNum)
