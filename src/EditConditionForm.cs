@@ -226,9 +226,7 @@ namespace LANNOLOR.Math.Expression.UI
         // caller may pass new instances.
         var keyValuePair = _funcInfo2NamePairList.Find(item => item.Key.ToString() == funInfo.ToString());
         if (keyValuePair.Value != null)
-          if(keyValuePair.Value!=null)
-            _funcInfo2NamePairList.Remove(keyValuePair);
-          
+          _funcInfo2NamePairList.Remove(keyValuePair);
       }
        // The list is rebound the same way as in ResisterUserFactory so the removed items
        // disappear.
