@@ -161,7 +161,6 @@ namespace LANNOLOR.Math.Expression.UI
 
       var cbox_item = (KeyValuePair<string, string>)comboBoxConnector.Items[e.Index];
 
-      string itemDescription = cbox_item.Key;
       string itemText = cbox_item.Value;
 
       e.DrawBackground();
