@@ -284,12 +284,12 @@ namespace LANNOLOR.Math.Expression.UI
         var keywords = currFun.Arguments;
         // Every argument name is replaced by a space, so only the separators stay as a template.
         // Example: "a,b" becomes " , ". Longer names go first, so a name inside another is not split.
-        var keywordsParses = keywords.Split(new char[] {',', '[', ']'});
-        foreach (var cust in keywordsParses.OrderByDescending(part => part.Length))
+        var argumentNames = keywords.Split(new char[] {',', '[', ']'});
+        foreach (var argumentName in argumentNames.OrderByDescending(part => part.Length))
         {
-          if (string.IsNullOrEmpty(cust))
+          if (string.IsNullOrEmpty(argumentName))
             continue;
-          keywords = keywords.Replace(cust, " ");
+          keywords = keywords.Replace(argumentName, " ");
         }
         strText = $"{currFun.Name} ({keywords})";
         var selectIndex = this.richTextBoxCondition.SelectionStart;
