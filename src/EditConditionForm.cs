@@ -318,9 +318,8 @@ namespace LANNOLOR.Math.Expression.UI
       // All text is reset to black before validating, so only marks from this run stay red.
       richTextBoxCondition.SelectAll();
       richTextBoxCondition.SelectionColor = Color.Black;
-      string expressionString = richTextBoxCondition.Text;
 
-      var messages = ValidateExpression(expressionString, ExpressionType);
+      var messages = ValidateExpression(richTextBoxCondition.Text, ExpressionType);
       listBoxErrors.Items.Clear();
       if (messages != null)
       {
